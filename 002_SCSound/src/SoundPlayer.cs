@@ -1,0 +1,69 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Security.Permissions;
+using System.Runtime.InteropServices;
+using audiere;
+
+namespace SCSound
+{
+	public partial class SoundPlayer : IDisposable
+	{
+		private unsafe AudioDevice* device_;
+		private unsafe AudioStream* backgroundMusic_;
+
+		public unsafe SoundPlayer()
+		{
+			try
+			{
+				AudioDevice* memory = (AudioDevice*)Module1.@new(4u);
+				AudioDevice* device;
+				bool constructed = false;
+				try
+				{
+					if (memory != null)
+					{
+						device = Module1.mx(memory, Module1.mj(0, 0));
+					}
+					else
+					{
+						device = null;
+					}
+					constructed = true;
+				}
+				finally
+				{
+					// If construction threw, free the raw block here; on success it belongs to the
+					// device stored in device_.
+					if (!constructed)
+					{
+						Module1.delete((void*)memory);
+					}
+				}
+				device_ = device;
+			}
+			catch (Exception)
+			{
+				// Any failure leaves device_ null instead of letting the constructor throw.
+				device_ = null;
+			}
+		}
+
+		public void Dispose()
+		{
+			Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		{
+			if (disposing)
+			{
+				pf();
+			}
+			else
+			{
+				pg();
+			}
+		}
+	}
+}
