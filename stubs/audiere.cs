@@ -35,7 +35,7 @@ namespace audiere
 		}
 	}
 
-	public static unsafe class Module1
+	public static unsafe class NativeModule
 	{
 		public static void* @new(uint size)
 		{
@@ -47,15 +47,15 @@ namespace audiere
 			Marshal.FreeHGlobal((IntPtr)memory);
 		}
 
-		// OpenDevice(name, parameters): 0 and 0 ask for the default device.
-		public static AudioDevice mj(int name, int parameters)
+		// A name and parameters of 0 ask for the default device.
+		public static AudioDevice OpenDevice(int name, int parameters)
 		{
 			Console.WriteLine("audiere: opened default audio device");
 			return new AudioDevice();
 		}
 
 		// Places the opened device in the memory that @new gave.
-		public static AudioDevice* mx(AudioDevice* memory, AudioDevice device)
+		public static AudioDevice* ConstructDevice(AudioDevice* memory, AudioDevice device)
 		{
 			*memory = device;
 			return memory;

@@ -13,7 +13,7 @@ namespace SCSound
 		public unsafe void PlayBackgroundMusic(string fileName)
 		{
 			ReleaseBackgroundMusic();
-			backgroundMusic_ = Module1.OpenSound(device_, fileName, true);
+			backgroundMusic_ = NativeModule.OpenSound(device_, fileName, true);
 			if (backgroundMusic_ != null)
 			{
 				backgroundMusic_->setRepeat(true);
@@ -26,22 +26,22 @@ namespace SCSound
 			if (backgroundMusic_ != null)
 			{
 				backgroundMusic_->stop();
-				Module1.delete(backgroundMusic_);
+				NativeModule.delete(backgroundMusic_);
 				backgroundMusic_ = null;
 			}
 		}
 
-		private void pf()
+		private void Destroy()
 		{
-			pg();
+			ReleaseNative();
 		}
 
-		private unsafe void pg()
+		private unsafe void ReleaseNative()
 		{
 			ReleaseBackgroundMusic();
 			if (device_ != null)
 			{
-				Module1.delete(device_);
+				NativeModule.delete(device_);
 				device_ = null;
 			}
 		}

@@ -15,14 +15,14 @@ namespace SCSound
 		{
 			try
 			{
-				AudioDevice* memory = (AudioDevice*)Module1.@new(4u);
+				AudioDevice* memory = (AudioDevice*)NativeModule.@new(4u);
 				AudioDevice* device;
 				bool constructed = false;
 				try
 				{
 					if (memory != null)
 					{
-						device = Module1.mx(memory, Module1.mj(0, 0));
+						device = NativeModule.ConstructDevice(memory, NativeModule.OpenDevice(0, 0));
 					}
 					else
 					{
@@ -36,7 +36,7 @@ namespace SCSound
 					// device stored in device_.
 					if (!constructed)
 					{
-						Module1.delete((void*)memory);
+						NativeModule.delete((void*)memory);
 					}
 				}
 				device_ = device;
@@ -58,11 +58,11 @@ namespace SCSound
 		{
 			if (disposing)
 			{
-				pf();
+				Destroy();
 			}
 			else
 			{
-				pg();
+				ReleaseNative();
 			}
 		}
 	}
