@@ -1,7 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
-using System.Security.Permissions;
-using System.Runtime.InteropServices;
 using audiere;
 
 namespace SCSound
@@ -36,7 +33,7 @@ namespace SCSound
 					// device stored in device_.
 					if (!constructed)
 					{
-						NativeModule.delete((void*)memory);
+						NativeModule.delete(memory);
 					}
 				}
 				device_ = device;
@@ -54,7 +51,7 @@ namespace SCSound
 			GC.SuppressFinalize(this);
 		}
 
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		protected virtual void Dispose(bool disposing)
 		{
 			if (disposing)
 			{

@@ -3,7 +3,6 @@ namespace TalvoDex
     using System;
     using System.Drawing;
     using System.Runtime.InteropServices;
-    using TalvoDex;
 
     /// <summary>
     /// Provides a managed wrapper for DirectX9Device.cpp
@@ -159,7 +158,7 @@ namespace TalvoDex
         }
 
 
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        protected virtual void Dispose(bool disposing)
         {
             unsafe
             {
